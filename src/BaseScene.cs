@@ -7,8 +7,8 @@ public class BaseScene : MonoBehaviour
 {
 	public BaseScene(){}
 	
-	public void NavigateNextScene(){}
-	public void NavigateBackScene(){}
+	public void NavigateNextScene(){SceneManager.Instance.NextScene();}
+	public void NavigateBackScene(){SceneManager.Instance.BackScene();}
 	
 	public virtual void Open(){this.gameObject.SetActiveRecursively(true);}
 	public virtual void Close(){this.gameObject.SetActiveRecursively(false);}

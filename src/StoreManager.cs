@@ -29,4 +29,6 @@ public class StoreManager : MonoBehaviour
 	public virtual void Show (ItemUnlockBinder item) {}
 	
 	public virtual void Hide () {}
+	
+	public virtual void HideLockGraphic () {}
 }

@@ -113,7 +113,7 @@ public class UnlockStoreManager : StoreManager
 		}, false);
 	}
 	
-	public void HideLockGraphic ()
+	public override void HideLockGraphic ()
 	{
 		bigLockGraphic.SetActive (false);
 	}
