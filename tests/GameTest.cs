@@ -56,6 +56,19 @@ public abstract class GameTest : IDisposable {
 		Host.Run(0.2f);
 	}
 
+	/// <summary>Runs frames, a little slower than they can go, until the condition holds (for answers over the network).</summary>
+	protected static void RunUntil(Func<bool> condition, float seconds) {
+		for (float t = 0; t < seconds && !condition(); t += Host.FrameTime) {
+			Host.Frame();
+			System.Threading.Thread.Sleep(3);
+		}
+	}
+
+	/// <summary>Sets a serialized field, as the inspector does.</summary>
+	protected static void Set(object target, string field, object value) {
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+	}
+
 	protected static GameObject Find(string name) { return GameObject.Find(name); }
 	protected static T Find<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
 	protected static bool Said(string text) { return Host.Output.Any(line => line.Contains(text)); }

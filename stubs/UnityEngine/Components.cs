@@ -51,9 +51,17 @@ namespace UnityEngine {
 		public static void Box(Rect position, string text) {}
 	}
 
+	/// <summary>Nothing is drawn: turning it on or off prints what it shows.</summary>
 	public class Renderer : Component {
 		Material shared;
-		public bool enabled = true;
+		bool shown = true;
+		public bool enabled {
+			get { return shown; }
+			set {
+				if (shown != value && !Host.loading) Host.Say(name + (value ? " shows " + (shared == null || shared.mainTexture == null ? "its image" : shared.mainTexture.name) : " is hidden"));
+				shown = value;
+			}
+		}
 		public Material material { get { return shared ?? (shared = new Material()); } set { shared = value; } }
 	}
 

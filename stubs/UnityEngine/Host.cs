@@ -20,7 +20,7 @@ namespace UnityEngine {
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		static readonly List<(string name, Action build)> levels = new List<(string, Action)>();
-		static bool loading;
+		internal static bool loading;
 		static int pendingLevel = -1;
 
 		/// <summary>Seconds of game time per frame.</summary>
@@ -161,7 +161,7 @@ namespace UnityEngine {
 		static IEnumerable<FieldInfo> Fields(Type type) {
 			for (Type t = type; t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized) yield return f;
+					if (!f.IsDefined(typeof(NonSerializedAttribute))) yield return f;
 		}
 
 		static void Activate(Behaviour b) {
