@@ -27,7 +27,10 @@ public abstract class GameTest : IDisposable {
 		Host.SetScreen(480, 800);
 	}
 
-	protected GameTest() {
+	protected GameTest() { NewRun(); }
+
+	/// <summary>Quits and launches the game again: what was saved in the prefs file stays.</summary>
+	protected void NewRun() {
 		Host.Reset();
 		foreach (var (field, value) in launchStatics) {
 			field.SetValue(null, value);

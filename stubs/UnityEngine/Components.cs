@@ -69,9 +69,17 @@ namespace UnityEngine {
 		public Sprite sprite;
 	}
 
+	/// <summary>Nothing is drawn: a new text is printed.</summary>
 	public class TextMesh : Component {
-		public string text = "";
+		string shown = "";
 		public Color color = Color.white;
+		public string text {
+			get { return shown; }
+			set {
+				if (shown != value && !Host.loading) Host.Say(name + " reads " + value);
+				shown = value;
+			}
+		}
 	}
 
 	public class AudioSource : Behaviour {
