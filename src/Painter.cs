@@ -338,6 +338,7 @@ public class Painter : MonoBehaviour
 	public void InitializeMultiPicenls(int amount)
 	{
 		MultiPincels = new Pincel[amount];
+		indexCurrentPincel = 0;
 		
 		for(int i =0; i < amount; i++){
 			MultiPincels[i] = new Pincel();
