@@ -41,7 +41,7 @@ namespace Example {
 			Add<AudioSource>(sound);
 			Add<PlaySoundOnTouch>(sound, s => s.sound = new[] { horn });
 
-			Add<MoveCar>(paint, c => { c.speed = 8; c.initialXPosition = -0.3f; c.endDistance = 0.5f; });
+			Add<MoveCar>(paint, c => { c.speed = 40; c.initialXPosition = -0.3f; c.endDistance = 0.5f; });
 			Add<BouncePosition>(paint, b => { b.enabled = false; b.frequency = 0.2f; b.speed = 0.1f; });
 			return Add<PaintCarManager>(paint, m => {
 				m.firstRun = firstRun;

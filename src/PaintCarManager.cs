@@ -159,6 +159,7 @@ public class PaintCarManager : BaseScene {
 		}
 		
 		// Al pasar de uno a otro desactviamos los stickes que esten por encima del coche (que no pueden mover mas)
+		createdStickers.RemoveAll(sticker => sticker == null);
 		foreach(GameObject sticker in createdStickers){
 			// Stickers dropped over the car's sticker layer stay fixed with it; the others go back
 			// to scrolling with the scene.
@@ -200,9 +201,9 @@ public class PaintCarManager : BaseScene {
 		// draw solo sobre el coche
 		if( selectedPatternId <= 8){
 			// sobre el coche
+			Painter.Instance.InitializeTextureBrush( (Texture2D)patterns[selectedPatternId], false, ref carRef.GTCarBase, (Texture2D)carRef.GTCarBase.texture, true);
 			Painter.PaintOnPatternLayer = true;
 			Painter.PatternLayerTex = carRef.GTCarBasePattern;
-			Painter.Instance.InitializeTextureBrush( (Texture2D)patterns[selectedPatternId], false, ref carRef.GTCarBase, (Texture2D)carRef.GTCarBase.texture, true);
 		}else{
 			// sobre el patron
 			Painter.PaintOnPatternLayer = false;
