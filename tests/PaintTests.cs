@@ -138,8 +138,10 @@ public class PaintTests : GameTest {
 		Assert.All(wheels, w => Assert.True(w.enabled && w.speed == -400));
 		Assert.Equal(new[] { over }, Find<PaintCarManager>("Paint_Character").StickersOverCar);
 		float carY = vehicle.transform.position.y, stickerY = over.position.y, awayX = away.position.x;
-		Host.Run(0.05f);
-		Assert.True(vehicle.transform.position.y > carY && over.position.y > stickerY);
+		Host.Frame();
+		float bounce = vehicle.transform.position.y - carY;
+		Assert.NotEqual(0, bounce);
+		Assert.Equal(bounce * 1.5f / 0.2f, over.position.y - stickerY, 4);
 		Assert.True(away.position.x < awayX);
 		Assert.Equal(0, over.position.x);
 		Assert.False(over.GetComponent<DragObjects>().enabled);

@@ -69,6 +69,7 @@ namespace UnityEngine {
 			foreach (var g in objects.ToList()) DestroyNow(g);
 			coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); touching.Clear(); levels.Clear(); Output.Clear();
 			pendingLevel = LoadedLevel = -1;
+			Time.time = Time.frameCount = 0;
 			QuitRequested = false;
 			Input.pressed = Input.wasPressed = false;
 		}
