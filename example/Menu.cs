@@ -12,7 +12,12 @@ namespace Example {
 			Button("VolumeOff", menu, 2.4f, 3.8f);
 
 			var first = Obj("FirstMenu", menu);
-			Button("ButtonPlay", first, 0, -1.5f);
+			var play = Button("ButtonPlay", first, 0, -1.5f);
+			Box(play, 1);
+			Add<AnimateScale>(play);
+			var mascot = Button("Mascot", first, 0, 1.5f);
+			Add<tk2dSprite>(Obj("LayerEye", mascot, 0, 0.3f), s => s.SetSprite(8));
+			Add<AnimateEyes>(mascot, e => { e.isSprite = true; e.wakeUpTime = 2; e.closingTime = 0.2f; e.closedTime = 0.2f; e.touchClosedTime = 1; });
 			string[] share = { "ButtonTwitte", "ButtonRate", "ButtonMail", "ButtonFacebookPost", "ButtonDorraLinWebsite" };
 			for (int i = 0; i < share.Length; i++) Button(share[i], first, -2 + i, -4);
 

@@ -13,7 +13,9 @@ namespace Example {
 			Add<UVScrolling>(background);
 			Add<ScrollObjects>(Obj("Airplane", paint, 2, 6), s => { s.speed = 2; s.resetDistance = -5; s.initialDistance = 5; });
 			for (int i = 0; i < 2; i++) Add<ScrollObjects>(Obj("Cloud_" + i, paint, 2 * i, 4.5f), s => { s.speed = 0.5f; s.resetDistance = -5; s.initialDistance = 5; });
-			Add<ScrollObjects>(Obj("Sign", paint, 1.5f, -3), s => { s.speed = 1; s.resetDistance = -5; s.initialDistance = 5; });
+			var sign = Obj("Sign", paint, 1.5f, -3);
+			Add<ScrollObjects>(sign, s => { s.speed = 1; s.resetDistance = -5; s.initialDistance = 5; });
+			Add<RotateObject>(sign);
 
 			var bin = Obj("ButtonGarbageParent", firstRun, -2.3f, -4.2f);
 			Box(bin, 1.2f, true);

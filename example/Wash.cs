@@ -49,6 +49,7 @@ namespace Example {
 				var wheel = Obj(name, wheels, name == "WheelsFront" ? 0.9f : -0.9f, 0);
 				Add<tk2dSprite>(wheel, s => s.SetSprite("wheel_01"));
 				Add<AnimateRotate>(wheel, r => { r.rotateObject = wheel; r.isAnimating = true; r.speed = -200; });
+				Box(wheel, 0.6f);
 			}
 			return wheels;
 		}
@@ -66,6 +67,17 @@ namespace Example {
 		static ManualWashManager BuildManualWash() {
 			var wash = Obj("Manual_Wash");
 			foam = Tex(16, 16, new Color(1, 1, 1, 0.9f), "foam");
+			var help = Inactive(Obj("WashHelp"));
+			Add<HelpManager>(wash, h => { h.helpGUI = Add<tk2dClippedSprite>(help); h.positionHelp = new Vector3(0, 2.5f, 0); });
+			// A hose that turns toward the finger, between two limit triggers.
+			var hose = Obj("HoseTool", wash, -2, -3);
+			Add<DragRotateObjects>(hose);
+			Box(hose, 0.8f);
+			for (int i = 1; i <= 2; i++) {
+				var limit = Obj("ToolLimit" + i, wash, i == 1 ? -2.8f : -1.2f, -2.4f);
+				limit.tag = "ToolLimit";
+				Box(limit, 0.3f, true);
+			}
 			return Add<ManualWashManager>(wash, m => {
 				m.FoamTexture = foam;
 				m.CharacterRef = VehiclePrefab();
@@ -87,6 +99,10 @@ namespace Example {
 			for (int i = 0; i < set1.Length; i++) set1[i] = Obj("Brush_" + i, firstRun, -1.25f, 0.4f * (i - 1)).transform;
 			var set2 = new Transform[2];
 			for (int i = 0; i < set2.Length; i++) set2[i] = Obj("Dryer_" + i, secondRun, -1.25f, 0.6f * i - 0.3f).transform;
+			Add<tk2dSprite>(set1[1].gameObject);
+			Add<AnimateSpriteTexture>(set1[1].gameObject, a => { a.speed = 0.1f; a.spriteNames = new[] { "brush_1", "brush_2", "brush_3" }; });
+			var onOff = Button("OnOffButton", wash, -2.4f, -4.2f);
+			Add<tk2dSlicedSprite>(Obj("Label", onOff), b => b.SetSprite("btt_on"));
 			var handler = Obj("Handler", wash, 2.4f, -3);
 			Add<DragObjects>(handler, d => { d.UsePinchAndZoom = false; d.FixedAxisDrag = true; d.minX = d.maxX = 2.4f; d.minY = -3; d.maxY = -1; });
 			Box(handler, 0.8f);

@@ -35,12 +35,16 @@ public class AnimateRotate : MonoBehaviour {
 	
 	
 	void OnEnable() {
+		EasyTouch.On_TouchUp += On_TouchUp;
+		EasyTouch.On_TouchDown += On_TouchDown;
 	}
 	
 	void OnDisable() {
+		UnsubscribeEvent();
 	}
 	
 	void OnDestroy() {
+		UnsubscribeEvent();
 	}
 	
 	void UnsubscribeEvent() {

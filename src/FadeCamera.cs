@@ -18,6 +18,7 @@ public class FadeCamera : MonoBehaviour {
 	public void StartFade () {
 		alpha = 1f;
 		changingAlpha = true;
+		waitTime = false;
 		Invoke ("WaitTime", 0.35f);
 	}
 

@@ -11,9 +11,11 @@ public class ScrollObjects : MonoBehaviour {
 	public float resetDistance;
 	public float initialDistance;
 	public bool isVertical = false;
+	private Vector3 initialScale;
 	
 	// Use this for initialization
 	void Start () {
+		initialScale = transform.localScale;
 		CalculateNew();
 	}
 	
@@ -64,9 +66,9 @@ public class ScrollObjects : MonoBehaviour {
 			
 			// Rescalemos el avion
 			float randomScale = Random.Range(0.9f, 1.1f);
-			// Scale is multiplied each wrap, so size drifts over time instead of staying within
-			// 0.9 to 1.1 of the start.
-			transform.localScale = transform.localScale * randomScale;
+			// Scale is taken from the starting scale each wrap, so size stays within 0.9 to 1.1 of
+			// the start.
+			transform.localScale = initialScale * randomScale;
 			
 		}else if (transform.name == "Goodbye" || transform.name == "Sign"){
 			// no hacemos nada
@@ -81,8 +83,8 @@ public class ScrollObjects : MonoBehaviour {
 			
 			// y tambien cambiamos la escala de los objetos para una sensacion de perspectiva
 			float randomScale = Random.Range(0.75f, 1f);
-			// Same compounding as above, but with a 0.75 to 1 factor objects only shrink.
-			transform.localScale = transform.localScale * randomScale;
+			// Also from the starting scale, within 0.75 to 1 of it.
+			transform.localScale = initialScale * randomScale;
 		}
 	}
 }

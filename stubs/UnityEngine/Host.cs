@@ -76,7 +76,7 @@ namespace UnityEngine {
 
 		public static void Run(float seconds) { for (float t = 0; t < seconds - 1e-4f; t += FrameTime) Frame(); }
 
-		/// <summary>One frame: Start, FixedUpdate, triggers, Update, invokes, coroutines, OnGUI, end of frame.</summary>
+		/// <summary>One frame: Start, FixedUpdate, triggers, Update, invokes (skipped on inactive objects), coroutines, OnGUI, end of frame.</summary>
 		public static void Frame() {
 			Time.frameCount++;
 			Time.deltaTime = FrameTime;
@@ -88,7 +88,7 @@ namespace UnityEngine {
 			Each(b => Send(b, "Update"));
 			foreach (var inv in invokes.Where(i => i.time <= Time.time + 1e-4f).ToList()) {
 				if (inv.repeat < 0) invokes.Remove(inv); else inv.time += Math.Max(inv.repeat, FrameTime);
-				if (inv.owner) Send(inv.owner, inv.method);
+				if (inv.owner && inv.owner.gameObject.Live) Send(inv.owner, inv.method);
 			}
 			Resume(false);
 			Each(b => Send(b, "OnGUI"));
