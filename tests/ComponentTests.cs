@@ -182,14 +182,14 @@ public class ComponentTests : GameTest {
 	public void CameraFadeStaysCoveredThenClears() {
 		OpenAutomaticWash();
 		var fade = Object.FindObjectOfType<FadeCamera>();
-		float Alpha() { return (float)typeof(FadeCamera).GetField("alpha", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fade); }
+		float Alpha() { return GUI.Drawn.Where(d => d.texture == fade.fadeTexture).Select(d => d.color.a).DefaultIfEmpty(0).Single(); }
 		fade.StartFade();
 		Host.Run(0.3f);
 		Assert.Equal(1, Alpha());
 		Host.Run(1);
 		Assert.InRange(Alpha(), 0.4f, 0.8f);
 		Host.Run(2);
-		Assert.Equal(0, Alpha());
+		Assert.Empty(GUI.Drawn.Where(d => d.texture == fade.fadeTexture));
 	}
 
 	[Fact]

@@ -131,7 +131,10 @@ public class PaintTests : GameTest {
 		Transform over = Find("Stickers_0(Clone)").transform, away = Find("Stickers_1(Clone)").transform;
 		away.position = new Vector3(0, 3, 0);
 
+		var sky = Find("Background").renderer.material;
+		Assert.Equal(Vector2.zero, sky.mainTextureOffset);
 		Play.Send("Paint_Character", "NavigateShowcase", "ButtonShowcase");
+		Assert.True(sky.mainTextureOffset.x > 0);
 		Assert.False(Painter.Instance.CanDraw);
 		Assert.NotNull(Find("ShareButtons"));
 		Assert.Null(Find("FirstRun"));

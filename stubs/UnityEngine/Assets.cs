@@ -24,7 +24,6 @@ namespace UnityEngine {
 		public override int height { get { return h; } }
 
 		public Color GetPixel(int x, int y) { return pixels[Math.Clamp(y, 0, h - 1) * w + Math.Clamp(x, 0, w - 1)]; }
-		public void SetPixel(int x, int y, Color c) { pixels[y * w + x] = c; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight, int miplevel) {
 			var block = new Color[blockWidth * blockHeight];

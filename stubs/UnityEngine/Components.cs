@@ -1,9 +1,10 @@
 // Stand-in for Unity's built-in components: Camera (orthographic mapping), GUITexture (a screen
 // rectangle from its viewport position, scale and pixel inset), GUI, Renderer, SpriteRenderer,
 // TextMesh, AudioSource, ParticleSystem, 3D and 2D box colliders and Physics2D's point test.
-// There is no renderer, speaker or particle device: drawing is skipped, sound and particles record
-// what they were asked.
+// There is no screen, speaker or particle device: GUI drawing is recorded, renderers, text, sound
+// and particles print what they were asked.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
@@ -42,12 +43,13 @@ namespace UnityEngine {
 		public bool HitTest(Vector3 screenPosition) { return GetScreenRect().Contains(screenPosition); }
 	}
 
-	/// <summary>Immediate-mode GUI state; nothing is drawn.</summary>
+	/// <summary>Immediate-mode GUI: there is no screen, so each frame's drawn textures are recorded with their colour.</summary>
 	public static class GUI {
+		public static readonly List<(Texture texture, Color color)> Drawn = new List<(Texture, Color)>();
 		public static Matrix4x4 matrix;
 		public static Color color = Color.white;
 		public static int depth;
-		public static void DrawTexture(Rect position, Texture image) {}
+		public static void DrawTexture(Rect position, Texture image) { Drawn.Add((image, color)); }
 		public static void Box(Rect position, string text) {}
 	}
 

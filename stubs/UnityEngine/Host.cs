@@ -91,6 +91,7 @@ namespace UnityEngine {
 				if (inv.owner && inv.owner.gameObject.Live) Send(inv.owner, inv.method);
 			}
 			Resume(false);
+			GUI.Drawn.Clear();
 			Each(b => Send(b, "OnGUI"));
 			Resume(true);
 			foreach (var o in pendingDestroy.ToList()) DestroyNow(o);

@@ -164,7 +164,6 @@ namespace UnityEngine {
 			set { localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public void Translate(Vector3 v, Space space) { position += space == Space.World ? v : rotation * v; }

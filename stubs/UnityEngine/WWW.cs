@@ -27,7 +27,7 @@ namespace UnityEngine {
 		public string error {
 			get { return !request.IsCompleted || request.Status == TaskStatus.RanToCompletion ? null : request.Exception.GetBaseException().Message; }
 		}
-		public byte[] bytes { get { return isDone && error == null ? request.Result : new byte[0]; } }
+		byte[] bytes { get { return isDone && error == null ? request.Result : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { return Texture2D.FromPNG(bytes, url); } }
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
