@@ -43,13 +43,15 @@ namespace Example {
 		}
 
 		static GameObject WheelsPrefab() {
+			// A tenth of a unit to the step, the scale that AutomaticWashManager's wheel offset for vehicles 8 and 10 is in.
 			var wheels = Prefab(Obj("CarWheels"));
+			wheels.transform.localScale = new Vector3(0.1f, 0.1f, 1);
 			Add<MoveCarWheels>(wheels, w => { w.InitialPosition = new Vector3(-6, -1.2f, 0); w.EndPosition = new Vector3(0, -1.2f, 0); });
 			foreach (var name in new[] { "WheelsFront", "WheelsBehind" }) {
-				var wheel = Obj(name, wheels, name == "WheelsFront" ? 0.9f : -0.9f, 0);
+				var wheel = Obj(name, wheels, name == "WheelsFront" ? 9 : -9, 0);
 				Add<tk2dSprite>(wheel, s => s.SetSprite("wheel_01"));
 				Add<AnimateRotate>(wheel, r => { r.rotateObject = wheel; r.isAnimating = true; r.speed = -200; });
-				Box(wheel, 0.6f);
+				Box(wheel, 6);
 			}
 			return wheels;
 		}

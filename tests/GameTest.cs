@@ -59,11 +59,11 @@ public abstract class GameTest : IDisposable {
 		Host.Run(0.2f);
 	}
 
-	/// <summary>Runs frames, a little slower than they can go, until the condition holds (for answers over the network).</summary>
+	/// <summary>Runs frames in real time until the condition holds (for answers over the network).</summary>
 	protected static void RunUntil(Func<bool> condition, float seconds) {
 		for (float t = 0; t < seconds && !condition(); t += Host.FrameTime) {
 			Host.Frame();
-			System.Threading.Thread.Sleep(3);
+			System.Threading.Thread.Sleep((int)(Host.FrameTime * 1000));
 		}
 	}
 
