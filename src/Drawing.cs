@@ -48,7 +48,7 @@ public class Drawing
 		
 		Color[] pixels = tex.GetPixels();
 		int samples = (int)NumSamples;
-		int grid = (int)Mathf.Round(Mathf.Max(1, (float)System.Math.Sqrt(samples)));
+		int grid = (int)System.Math.Sqrt(samples);
 		
 		for (int y = yMin; y <= yMax; y++)
 		{
