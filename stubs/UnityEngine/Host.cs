@@ -58,9 +58,9 @@ namespace UnityEngine {
 		}
 		internal static void RequestLevel(int index) { pendingLevel = index; }
 
-		/// <summary>Takes an object tree out of the scene: it gets no messages and is not found.</summary>
+		/// <summary>Takes an object tree out of the scene: it and what is built under it get no messages and are not found.</summary>
 		public static GameObject MakePrefab(GameObject root) {
-			foreach (var t in root.transform.SelfAndDescendants()) t.gameObject.isPrefab = true;
+			root.isPrefab = true;
 			return root;
 		}
 

@@ -65,8 +65,8 @@ namespace UnityEngine {
 		public bool activeInHierarchy {
 			get { return activeSelfState && !destroyed && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy); }
 		}
-		/// <summary>Live objects get messages and are found: active in the scene, not a prefab.</summary>
-		internal bool Live { get { return activeInHierarchy && !isPrefab; } }
+		/// <summary>Live objects get messages and are found: active in the scene, not in a prefab.</summary>
+		internal bool Live { get { return activeSelfState && !destroyed && !isPrefab && (transform.parentT is null || transform.parentT.gameObject.Live); } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value) { Host.ChangeActive(this, () => activeSelfState = value); }
