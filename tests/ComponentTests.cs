@@ -189,7 +189,7 @@ public class ComponentTests : GameTest {
 		Host.Run(1);
 		Assert.InRange(Alpha(), 0.4f, 0.8f);
 		Host.Run(2);
-		Assert.Empty(GUI.Drawn.Where(d => d.texture == fade.fadeTexture));
+		Assert.DoesNotContain(GUI.Drawn, d => d.texture == fade.fadeTexture);
 	}
 
 	[Fact]

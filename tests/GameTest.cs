@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable {
 	static GameTest() {
 		CrossAdsServer.Start(ServerPort);
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ServerPort);
+		Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1");
 		Host.SetScreen(480, 800);
 	}
 

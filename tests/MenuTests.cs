@@ -86,8 +86,8 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void WhenTheListCannotBeHadNoPopupShowsAndTheManagerCanAskAgain() {
-		ModuleExample("http://127.0.0.1:1/none.json", "Game Name");
+	public void WhenTheServerDoesNotAnswerNoPopupShowsAndTheManagerCanAskAgain() {
+		ModuleExample("http://127.0.0.1:1/games.json", "Game Name");
 		RunUntil(() => Said("Load Failed"), 20);
 		Host.Run(3);
 		Assert.True(Said("Warning: Load Failed"));

@@ -160,6 +160,7 @@ public class PaintTests : GameTest {
 		OpenPaint();
 		Play.Send("Paint_Character", "NavigateShowcase", "ButtonShowcase");
 		Find("ShareButtons").AddComponent<Probe>();
+		var before = Directory.CreateDirectory("/sdcard/dorraLin.com").GetFiles();
 		Host.Output.Clear();
 		Play.Send("Paint_Character", "SaveSD", "ButtonSave");
 		int off = Host.Output.IndexOf("probe off"), read = Host.Output.FindIndex(l => l.StartsWith("ReadPixels")), on = Host.Output.IndexOf("probe on");
@@ -172,7 +173,7 @@ public class PaintTests : GameTest {
 		Play.Send("Paint_Character", "PostFacebook", "ButtonFacebook");
 		Assert.True(Said("Facebook: post of a"));
 		Assert.Equal("Alert: Facebook: Image Posted Successfully [Ok]", Host.Output.Last());
-		foreach (Match saved in Regex.Matches(string.Join(" ", Host.Output), "/sdcard/dorraLin.com/[0-9a-f]{8}.png")) File.Delete(saved.Value);
+		foreach (var saved in Directory.GetFiles("/sdcard/dorraLin.com").Except(before.Select(f => f.FullName))) File.Delete(saved);
 	}
 
 	[Fact]
