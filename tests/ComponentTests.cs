@@ -4,17 +4,8 @@ using UnityEngine;
 using Xunit;
 
 public class ComponentTests : GameTest {
-	void OpenAutomaticWash() {
-		StartGame();
-		Play.Send("Main_Menu", "NavigateNextScene");
-		Play.Send("Manual_Wash", "NavigateNextScene");
-		Host.Run(1);
-	}
-
 	void OpenShowcase() {
-		OpenAutomaticWash();
-		Play.Drag(432, 160, 432, 400);
-		Host.Run(10);
+		OpenPaint();
 		Play.Send("Paint_Character", "NavigateShowcase");
 	}
 
@@ -68,6 +59,7 @@ public class ComponentTests : GameTest {
 	[Fact]
 	public void WheelsRotateWhileTouchedOrPlayedAndPingPongWithinTheirLimit() {
 		OpenAutomaticWash();
+		Host.Run(1);
 		var wheel = Find<AnimateRotate>("WheelsFront");
 		float Angle() { return wheel.transform.localEulerAngles.z; }
 		float before = Angle();
@@ -119,6 +111,7 @@ public class ComponentTests : GameTest {
 	[Fact]
 	public void WashBrushCyclesItsSpritesAndTheOnOffButtonSlowsItFourTimes() {
 		OpenAutomaticWash();
+		Host.Run(1);
 		var brush = Find<tk2dSprite>("Brush_1");
 		var names = new System.Collections.Generic.List<string>();
 		for (int i = 0; i < 20; i++) { Host.Run(0.1f); names.Add(brush.spriteName); }
@@ -181,6 +174,7 @@ public class ComponentTests : GameTest {
 	[Fact]
 	public void CameraFadeStaysCoveredThenClears() {
 		OpenAutomaticWash();
+		Host.Run(1);
 		var fade = Object.FindObjectOfType<FadeCamera>();
 		float Alpha() { return GUI.Drawn.Where(d => d.texture == fade.fadeTexture).Select(d => d.color.a).DefaultIfEmpty(0).Single(); }
 		fade.StartFade();

@@ -73,6 +73,21 @@ public abstract class GameTest : IDisposable {
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
+	/// <summary>From the menu through the manual wash into the automatic wash.</summary>
+	protected static void OpenAutomaticWash() {
+		StartGame();
+		Play.Send("Main_Menu", "NavigateNextScene");
+		Play.Send("Manual_Wash", "NavigateNextScene");
+	}
+
+	/// <summary>Through both washes (the handler raised) into the paint scene, the vehicle driven in.</summary>
+	protected static CharacterManager OpenPaint() {
+		OpenAutomaticWash();
+		Play.Drag(432, 160, 432, 400);
+		Host.Run(11);
+		return UnityEngine.Object.FindObjectOfType<CharacterManager>();
+	}
+
 	protected static GameObject Find(string name) { return GameObject.Find(name); }
 	protected static T Find<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
 	protected static bool Said(string text) { return Host.Output.Any(line => line.Contains(text)); }

@@ -8,16 +8,6 @@ using Xunit;
 public class PaintTests : GameTest {
 	CharacterManager vehicle;
 
-	/// <summary>Through both washes (the handler raised) into the paint scene, the vehicle driven in.</summary>
-	void OpenPaint() {
-		StartGame();
-		Play.Send("Main_Menu", "NavigateNextScene");
-		Play.Send("Manual_Wash", "NavigateNextScene");
-		Play.Drag(432, 160, 432, 400);
-		Host.Run(11);
-		vehicle = Object.FindObjectOfType<CharacterManager>();
-	}
-
 	Color Body(int x) { return ((Texture2D)vehicle.GTCarBase.texture).GetPixel(x, 60); }
 	Color Pattern(int x) { return ((Texture2D)vehicle.GTCarBasePattern.texture).GetPixel(x, 60); }
 
@@ -33,7 +23,7 @@ public class PaintTests : GameTest {
 
 	[Fact]
 	public void ColourBrushPaintsThePickedColourOpaqueOnTheBodyAndItsPatternLayer() {
-		OpenPaint();
+		vehicle = OpenPaint();
 		Assert.NotNull(Find("Paint_Character"));
 		Assert.Equal(0.5f, vehicle.transform.position.x, 1);
 		Color body = Body(5);
@@ -46,7 +36,7 @@ public class PaintTests : GameTest {
 
 	[Fact]
 	public void PatternsUpToEightPaintTheBodyAndPatternLayerTheOthersThePatternLayerAlone() {
-		OpenPaint();
+		vehicle = OpenPaint();
 		var patterns = Find<PaintCarManager>("Paint_Character").patterns;
 		Color body = Body(100);
 		Paint("OpenPatternMenu", "SelectPattern", "3", "SelectPatternTool");
@@ -60,7 +50,7 @@ public class PaintTests : GameTest {
 
 	[Fact]
 	public void CarSprayPaintsTheChosenSprayOnThePatternLayer() {
-		OpenPaint();
+		vehicle = OpenPaint();
 		Color body = Body(100);
 		Paint("OpenCarStickersMenu", "SelectCarStickers", "1", "SelectStickerTool");
 		Assert.Equal(Find<PaintCarManager>("Paint_Character").carSpray[1].GetPixel(0, 0), Pattern(100));
@@ -69,7 +59,7 @@ public class PaintTests : GameTest {
 
 	[Fact]
 	public void StickersAppearAtTheCentreMoveScaleTurnAndGoInTheBin() {
-		OpenPaint();
+		vehicle = OpenPaint();
 		Play.Send("Paint_Character", "OpenStickersMenu");
 		Play.Send("Paint_Character", "SelectStickers", "1");
 		var sticker = Find("Stickers_1(Clone)");
@@ -107,7 +97,7 @@ public class PaintTests : GameTest {
 
 	[Fact]
 	public void WheelsMenuSetsEveryWheelSprite() {
-		OpenPaint();
+		vehicle = OpenPaint();
 		var wheels = Object.FindObjectOfType<MoveCarWheels>().GetComponentsInChildren<tk2dSprite>();
 		Play.Send("Paint_Character", "OpenWheelsMenu");
 		Play.Send("Paint_Character", "SelectWheels", "2");
@@ -119,7 +109,7 @@ public class PaintTests : GameTest {
 
 	[Fact]
 	public void ShowcaseStopsDrawingSpinsTheWheelsAndBouncesTheStickersOnTheVehicleWhileTheOthersScroll() {
-		OpenPaint();
+		vehicle = OpenPaint();
 		Assert.Equal(0.5f, vehicle.transform.position.x, 1);
 		var wheels = Object.FindObjectOfType<MoveCarWheels>().GetComponentsInChildren<AnimateRotate>();
 		Assert.All(wheels, w => Assert.False(w.enabled));
@@ -157,7 +147,7 @@ public class PaintTests : GameTest {
 
 	[Fact]
 	public void SavingMailingAndPostingThePictureHideTheShareButtonsWhileTheFrameIsRead() {
-		OpenPaint();
+		vehicle = OpenPaint();
 		Play.Send("Paint_Character", "NavigateShowcase", "ButtonShowcase");
 		Find("ShareButtons").AddComponent<Probe>();
 		var before = Directory.CreateDirectory("/sdcard/dorraLin.com").GetFiles();
@@ -178,7 +168,7 @@ public class PaintTests : GameTest {
 
 	[Fact]
 	public void ResetRemovesStickersAndRestoresTheTexturesAndHomeGoesBackToTheMenu() {
-		OpenPaint();
+		vehicle = OpenPaint();
 		var opened = vehicle.GTCarBase.texture;
 		Paint("OpenPaintMenu", "SelectPaint", "2", "SelectNormalTool");
 		Play.Send("Paint_Character", "OpenStickersMenu");
@@ -197,7 +187,7 @@ public class PaintTests : GameTest {
 
 	[Fact]
 	public void TextButtonAddsAFocusedTextInputInAColour() {
-		OpenPaint();
+		vehicle = OpenPaint();
 		Play.Send("Paint_Character", "OpenTextEditing");
 		var input = Find<tk2dUITextInput>("TextInput(Clone)");
 		Assert.True(input.IsFocus);

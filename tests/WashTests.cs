@@ -135,9 +135,7 @@ public class ManualWashTests : GameTest {
 public class AutomaticWashTests : GameTest {
 	[Fact]
 	public void TwoRunsFoamThenDryTheVehicleAndGoOnToPaintTheHandlerSpeedingThemUp() {
-		StartGame();
-		Play.Send("Main_Menu", "NavigateNextScene");
-		Play.Send("Manual_Wash", "NavigateNextScene");
+		OpenAutomaticWash();
 		var vehicle = Object.FindObjectOfType<CharacterManager>();
 		System.Func<Color> dirt = () => ((Texture2D)vehicle.GTCarDirtyLevel2.texture).GetPixel(100, 84);
 		Color before = dirt();
@@ -175,9 +173,7 @@ public class AutomaticWashTests : GameTest {
 
 	[Fact]
 	public void TheVehicleBlinksWhileTheWashIsOpenAndStopsWhenItCloses() {
-		StartGame();
-		Play.Send("Main_Menu", "NavigateNextScene");
-		Play.Send("Manual_Wash", "NavigateNextScene");
+		OpenAutomaticWash();
 		var eye = Object.FindObjectOfType<CharacterManager>().GTCarEye;
 		bool closed = false, opened = false;
 		for (int i = 0; i < 150; i++) {

@@ -53,8 +53,7 @@ namespace UnityEngine {
 			loading = true;
 			try { levels[index].build(); } finally { loading = false; }
 			Say("Level " + index + " " + levels[index].name + " loaded");
-			foreach (var g in objects.Skip(first).ToList())
-				if (g.Live) foreach (var b in g.components.OfType<Behaviour>().ToList()) Activate(b);
+			Awaken(objects.Skip(first).ToList());
 		}
 		internal static void RequestLevel(int index) { pendingLevel = index; }
 
@@ -134,8 +133,9 @@ namespace UnityEngine {
 			return true;
 		}
 		internal static void SendMessage(GameObject g, string name, object value) {
-			if (!g.components.OfType<MonoBehaviour>().ToList().Select(b => Send(b, name, value)).ToList().Contains(true))
-				Debug.LogError("SendMessage " + name + " has no receiver on " + g.name);
+			bool received = false;
+			foreach (var b in g.components.OfType<MonoBehaviour>().ToList()) received |= Send(b, name, value);
+			if (!received) Debug.LogError("SendMessage " + name + " has no receiver on " + g.name);
 		}
 
 		internal static Component AddComponent(GameObject g, Type type, bool messages) {
@@ -169,6 +169,11 @@ namespace UnityEngine {
 		static void Activate(Behaviour b) {
 			if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }
 			if (b.enabledState && !b.onEnableCalled && b.gameObject.Live && !b.destroyed) { b.onEnableCalled = true; Send(b, "OnEnable"); }
+		}
+		/// <summary>Awake and OnEnable for the live behaviours of newly made objects, in creation order.</summary>
+		static void Awaken(List<GameObject> made) {
+			foreach (var g in made)
+				if (g.Live) foreach (var b in g.components.OfType<Behaviour>().ToList()) Activate(b);
 		}
 		internal static void Enable(Behaviour b) { if (b.gameObject.Live && !loading) Activate(b); }
 		internal static void Disable(Behaviour b) {
@@ -246,9 +251,7 @@ namespace UnityEngine {
 			root.objName += "(Clone)";
 			if (position.HasValue) root.transform.position = position.Value;
 			if (rotation.HasValue) root.transform.rotation = rotation.Value;
-			if (!loading)
-				foreach (var t in root.transform.SelfAndDescendants().ToList())
-					if (t.gameObject.Live) foreach (var b in t.gameObject.components.OfType<Behaviour>().ToList()) Activate(b);
+			if (!loading) Awaken(root.transform.SelfAndDescendants().Select(t => t.gameObject).ToList());
 			return (Object)map[original];
 		}
 		static object Copy(object value, Dictionary<object, object> map) {
