@@ -320,7 +320,7 @@ namespace UnityEngine {
 
 		/// <summary>Trigger messages between overlapping 3D colliders, one of them a trigger.</summary>
 		static void Triggers() {
-			var live = LiveObjects().SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+			var live = LiveComponents(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToList();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < live.Count; i++)
 				for (int j = i + 1; j < live.Count; j++)
@@ -339,7 +339,7 @@ namespace UnityEngine {
 			var cam = Camera.main;
 			if (cam == null) return null;
 			Vector3 p = cam.ScreenToWorldPoint(screen);
-			return LiveObjects().SelectMany(g => g.components.OfType<Collider>())
+			return LiveComponents(typeof(Collider)).Cast<Collider>()
 				.Where(c => c.enabled && c.ContainsXY(p)).OrderBy(c => c.transform.position.z).FirstOrDefault();
 		}
 	}
