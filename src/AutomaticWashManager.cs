@@ -78,7 +78,7 @@ public class AutomaticWashManager : BaseScene
 		// These two characters need the rear wheels moved to line up.
 		if(SelectCharacters.SelectedCharacterIndex == 8 || SelectCharacters.SelectedCharacterIndex == 10){
 			Transform tmp =  moveCarWheels.transform.Find("WheelsBehind");
-			tmp.localPosition = new Vector3(-10.5f,  tmp.position.y, tmp.position.z);
+			tmp.localPosition = new Vector3(-10.5f,  tmp.localPosition.y, tmp.localPosition.z);
 		}
 		
 		StartCoroutine(MoveOnGUICar());

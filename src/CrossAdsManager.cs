@@ -152,6 +152,7 @@ public class CrossAdsManager : MonoBehaviour
     IEnumerator GetImages(List<Dictionary<string, string>> _adDictionary)
     {
         adCurrentData = 0;
+        gameDataList.Clear();
         while (adCurrentData < _adDictionary.Count)
         {
             state = JsonState.GettingData;

@@ -46,11 +46,10 @@ public class DayliPresentsStoreManager : StoreManager
 		int dayIndex = PlayerPrefs.GetInt(DAY_INDEX, 0);
 		int itemCurrentDay = PlayerPrefs.GetInt(CURRENT_DAY + dayIndex, 0);
 
-		// Once every gift is claimed, the method returns early and the slot icons are not
-		// refreshed.
+		// Once every gift is claimed none is left to give, but the slot icons are still refreshed.
 		if (dayIndex > allPresents.Length - 1)
 		{
-			return;
+			itemCurrentDay = 1;
 		}
 		
 		needToShow = false;

@@ -29,7 +29,8 @@ public class FadeCamera : MonoBehaviour {
 	void OnGUI() {
 		if ( changingAlpha ){
 			// fade out
-			if (waitTime) {
+			// OnGUI runs for every GUI event; alpha steps once a frame, on the repaint.
+			if (waitTime && Event.current.type == EventType.Repaint) {
 				// fadeDir is -1, so alpha falls; at fadeSpeed 0.1 a full fade takes about 10
 				// seconds.
 				alpha += fadeDir * fadeSpeed * Time.deltaTime;	

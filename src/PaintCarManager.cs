@@ -469,6 +469,7 @@ public class PaintCarManager : BaseScene {
 		
 		// save the screen shot to a a file
 		byte[] imgBytes = printScreenTexture.EncodeToPNG();
+		Destroy(printScreenTexture);
 		System.Guid uniqueId = System.Guid.NewGuid();
 		
 		if( !System.IO.Directory.Exists("/sdcard/dorraLin.com/") ){

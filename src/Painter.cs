@@ -12,8 +12,8 @@ public class Painter : MonoBehaviour
 	public bool ShouldUpdateInstanceOnEnable =false;
 	
 	/// <summary>
-	/// Creates a "-Painter" object on first use, and every get copies the current brushes into the
-	/// saved defaults, so a brush swapped in before this read becomes the new default.
+	/// Creates a "-Painter" object on first use, and every get while no custom brush is in use copies
+	/// the current brushes into the saved defaults.
 	/// </summary>
 	static public Painter Instance
 	{
@@ -25,7 +25,8 @@ public class Painter : MonoBehaviour
 			}
 			
 			
-			instance.SaveBrushesInfo();
+			if(!instance.hasChangedBrushInfo)
+				instance.SaveBrushesInfo();
 			return instance;
 		}
 	}
@@ -54,14 +55,15 @@ public class Painter : MonoBehaviour
 	public class Pincel
 	{
 		public Vector2 mousePosition = Vector2.zero;
+		private Vector2 customMousePosition;
 		public Vector2 CustomMousePosition{
 			get{
-				return mousePosition;
+				return customMousePosition;
 			}
 			
 			set{
 				UseMousePosition = false;
-				mousePosition = value;
+				customMousePosition = value;
 			}
 		}
 		
@@ -130,9 +132,11 @@ public class Painter : MonoBehaviour
 			instance=this;
 		}
 		
-		if(instance == this)
+		if(instance == this){
+			// An earlier OnEnable's timer is still running: one timer at a time.
+			CancelInvoke("UpdateGT");
 			InvokeRepeating("UpdateGT",  0.0f, .08f);
-		else
+		}else
 			CancelInvoke("UpdateGT");
 	}
 	
@@ -168,7 +172,6 @@ public class Painter : MonoBehaviour
 		for(int i =0; i < tmpPixelBase.Length; i++)
 		{
 			Color c = tmpPixelBase[i];
-			j++;
 			if(c.a > alphaIgnore)
 			{	
 				if(j < tmpPixelTextureApply.Length){
@@ -177,6 +180,7 @@ public class Painter : MonoBehaviour
 					j = 0;
 					tmpPixelBase[i] = tmpPixelTextureApply[j];
 				}
+				j++;
 			}
 		}
 		
@@ -323,11 +327,15 @@ public class Painter : MonoBehaviour
 		
 		CanDraw = UseMousePosition = true;
 		
-		// Works on a copy, so imgBase stays untouched and the GUITexture shows the copy.
+		// Works on a copy, so imgBase stays untouched and the GUITexture shows the copy; an earlier
+		// copy that this one replaces on the same GUITexture is shown nowhere else, so it is freed.
+		Texture2D replacedTex = newTex;
 		newTex = new Texture2D(imgBase.width, imgBase.height);
 		newTex.SetPixels(imgBase.GetPixels());
 		newTex.Apply();
 		
+		if(replacedTex != null && guiTexture.texture == replacedTex)
+			Destroy(replacedTex);
 		guiTexture.texture = newTex;
 	}
 	
@@ -406,6 +414,8 @@ public class Painter : MonoBehaviour
 
 		if(UseMousePosition)
 			usedPincel.mousePosition = Input.mousePosition;
+		else
+			usedPincel.mousePosition = usedPincel.CustomMousePosition;
 
 					
 					//============ START FIX USE IN ALL ASPECT RATIO 
@@ -443,7 +453,9 @@ public class Painter : MonoBehaviour
 			}
 		}
 
-		if(Input.GetMouseButtonUp(0) && usedPincel.dragStart != Vector2.zero)
+		// Ends the stroke once the button is up, read as a state: its one-frame release mostly falls
+		// between two ticks. Pencils that paint without the mouse keep their strokes.
+		if(!Input.GetMouseButton(0) && !DontUseMouseToPaint && usedPincel.dragStart != Vector2.zero)
 		{
 			usedPincel.dragStart = Vector2.zero;
 			usedPincel.dragEnd = Vector2.zero;

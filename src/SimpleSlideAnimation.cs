@@ -71,8 +71,8 @@ public class SimpleSlideAnimation : MonoBehaviour {
 				ownTransform.position = Vector3.Lerp( ownTransform.position, TargetPosition, timer / TimeSliding );
 			}
 			
-			// The distance check always uses world position, even in local mode.
-			if( Vector3.Distance( ownTransform.position, TargetPosition ) < 1) break;
+			// The distance check is in the same space as the positions.
+			if( Vector3.Distance( UseLocalPosition ? ownTransform.localPosition : ownTransform.position, TargetPosition ) < 1) break;
 				yield return null;
 		}
 		
@@ -111,7 +111,7 @@ public class SimpleSlideAnimation : MonoBehaviour {
 				ownTransform.position = Vector3.Lerp( ownTransform.position, InitialPosition, timer / TimeSliding );
 			}
 			
-			if( Vector3.Distance( ownTransform.position, InitialPosition ) < 1) break;
+			if( Vector3.Distance( UseLocalPosition ? ownTransform.localPosition : ownTransform.position, InitialPosition ) < 1) break;
 				yield return null;
 		}
 		

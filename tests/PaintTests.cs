@@ -32,6 +32,40 @@ public class PaintTests : GameTest {
 		Assert.Equal(new Color(1, 0, 0, 1), Body(100));
 		Assert.Equal(new Color(1, 0, 0, 1), Pattern(100));
 		Assert.Equal(body, Body(5));
+
+		// A custom brush lasts until the next plain call; the copy that call replaces is freed.
+		var sceneBrush = Painter.Instance.NormalBrush;
+		Painter.Instance.InitializeNormalBrush(new Painter.BrushTool(), (Texture2D)vehicle.GTCarBase.texture, ref vehicle.GTCarBase, new Color(0, 0, 1, 1));
+		var replaced = vehicle.GTCarBase.texture;
+		Play.Send("Paint_Character", "SelectNormalTool");
+		Assert.Same(sceneBrush, Painter.Instance.NormalBrush);
+		Assert.True(replaced == null);
+		Assert.Equal(new Color(1, 0, 0, 1), Body(100));
+	}
+
+	[Fact]
+	public void AReleaseBetweenBrushTicksEndsTheStrokeAndACustomPointIsTakenAsSet() {
+		vehicle = OpenPaint();
+		Color body = Body(100);
+		Play.Send("Paint_Character", "OpenPaintMenu");
+		Play.Send("Paint_Character", "SelectPaint", "0");
+		Host.Run(0.6f);
+		Play.Send("Paint_Character", "SelectNormalTool");
+		// Short strokes low left and high right: a stroke joined to the last one crosses the middle.
+		// Each drag lasts whole ticks, so the frame after it moves the next release a frame on.
+		for (int i = 0; i < 4; i++) {
+			Play.Drag(150 + i % 2 * 160, 350 + i % 2 * 100, 170 + i % 2 * 160, 350 + i % 2 * 100);
+			Host.Frame();
+		}
+		Assert.Equal(body, Body(100));
+
+		Painter.Instance.singlePincel.CustomMousePosition = new Vector2(240, 360);
+		Host.SetMouse(240, 360, true);
+		Host.Run(0.4f);
+		Host.SetMouse(240, 360, false);
+		Host.Run(0.1f);
+		Assert.Equal(new Color(1, 0, 0, 1), ((Texture2D)vehicle.GTCarBase.texture).GetPixel(100, 20));
+		Assert.Equal(body, Body(100));
 	}
 
 	[Fact]

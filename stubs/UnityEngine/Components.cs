@@ -53,6 +53,13 @@ namespace UnityEngine {
 		public static void Box(Rect position, string text) {}
 	}
 
+	public enum EventType { Repaint }
+	/// <summary>The GUI event being handled: OnGUI runs once a frame here, as the repaint.</summary>
+	public class Event {
+		public static readonly Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	/// <summary>Nothing is drawn: turning it on or off prints what it shows.</summary>
 	public class Renderer : Component {
 		Material shared;

@@ -212,7 +212,8 @@ namespace UnityEngine {
 				foreach (var t in tree) { objects.Remove(t.gameObject); t.gameObject.destroyed = true; }
 				return;
 			}
-			var comp = (Component)o;
+			// An asset (a texture, say) has nothing in the scene: it is only gone.
+			if (!(o is Component comp)) { o.destroyed = true; return; }
 			if (comp is Behaviour b) {
 				if (b.gameObject.Live) Disable(b);
 				if (b.awoken) Send(b, "OnDestroy");
