@@ -11,12 +11,17 @@ public class PaintTests : GameTest {
 	Color Body(int x) { return ((Texture2D)vehicle.GTCarBase.texture).GetPixel(x, 60); }
 	Color Pattern(int x) { return ((Texture2D)vehicle.GTCarBasePattern.texture).GetPixel(x, 60); }
 
-	/// <summary>Opens a menu, picks an item, selects the tool it slid in and paints a stroke across the vehicle.</summary>
-	void Paint(string open, string pick, string item, string select) {
+	/// <summary>Opens a menu, picks an item and selects the tool it slid in.</summary>
+	void SelectTool(string open, string pick, string item, string select) {
 		Play.Send("Paint_Character", open);
 		Play.Send("Paint_Character", pick, item);
 		Host.Run(0.6f);
 		Play.Send("Paint_Character", select);
+	}
+
+	/// <summary>Selects a tool as above and paints a stroke across the vehicle.</summary>
+	void Paint(string open, string pick, string item, string select) {
+		SelectTool(open, pick, item, select);
 		Play.Drag(190, 400, 300, 400);
 		Play.Send("Paint_Character", "DeselectTool");
 	}
@@ -47,10 +52,7 @@ public class PaintTests : GameTest {
 	public void AReleaseBetweenBrushTicksEndsTheStrokeAndACustomPointIsTakenAsSet() {
 		vehicle = OpenPaint();
 		Color body = Body(100);
-		Play.Send("Paint_Character", "OpenPaintMenu");
-		Play.Send("Paint_Character", "SelectPaint", "0");
-		Host.Run(0.6f);
-		Play.Send("Paint_Character", "SelectNormalTool");
+		SelectTool("OpenPaintMenu", "SelectPaint", "0", "SelectNormalTool");
 		// Short strokes low left and high right: a stroke joined to the last one crosses the middle.
 		// Each drag lasts whole ticks, so the frame after it moves the next release a frame on.
 		for (int i = 0; i < 4; i++) {
