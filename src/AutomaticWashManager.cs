@@ -61,7 +61,7 @@ public class AutomaticWashManager : BaseScene
 		
 		Painter.Instance.UseMultiplePincels = Painter.Instance.DontUseMouseToPaint = true;
 		
-		Painter.Instance.InitializeMultiPicenls(AllPainterToolsSet1.Length);
+		Painter.Instance.InitializeMultiPincels(AllPainterToolsSet1.Length);
 		
 		GUITexture guiCarTextureRed = carRef.GTCarDirtyLevel1;
 		carRef.GTCarWheels.enabled = carRef.GTCarWheelsDirty.enabled = guiCarTextureRed.enabled = false;
@@ -126,7 +126,7 @@ public class AutomaticWashManager : BaseScene
 				
 				// Second pass: the eraser paints white at alpha 0.003, just above the 0.001 ignore
 				// threshold used by the texture helpers, drying off the foam.
-				Painter.Instance.InitializeMultiPicenls(AllPainterToolsSet2.Length);
+				Painter.Instance.InitializeMultiPincels(AllPainterToolsSet2.Length);
 				
 				Painter.Instance.OnGUIPosition = new Vector2(InitialOnGUICarPosX ,Painter.Instance.OnGUIPosition.y);
 				

@@ -343,7 +343,7 @@ public class Painter : MonoBehaviour
 	/// <summary>
 	/// Replaces all pencils, so the previous count and their stroke state are lost.
 	/// </summary>
-	public void InitializeMultiPicenls(int amount)
+	public void InitializeMultiPincels(int amount)
 	{
 		MultiPincels = new Pincel[amount];
 		indexCurrentPincel = 0;
