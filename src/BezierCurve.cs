@@ -67,7 +67,7 @@ public class BezierCurve
 		rect = new Rect(min.x, min.y, max.x - min.x, max.y - min.y);
 		
 		//set aprox length
-		List<Vector2> e1 = new List<Vector2>();
+		List<Vector2> samples = new List<Vector2>();
 
 		Vector2 start = MathfGT.CubicBezier(0,p0,p1,p2,p3);
 		Vector2 temp1 = MathfGT.CubicBezier(0.05f,p0,p1,p2,p3);
@@ -88,17 +88,17 @@ public class BezierCurve
 		// Sample spacing aims for about two points per unit of length; a length of 10 gives step
 		// 0.05 and 20 samples.
 		float step = 0.5f / length;
-		float step2 = 0f;
+		float t = 0f;
 		
 		// t=1 is never sampled, so the last point is short of p3 by up to one step.
-		while(step2 < 1)
+		while(t < 1)
 		{
-			e1.Add(MathfGT.CubicBezier(step2,p0,p1,p2,p3));
+			samples.Add(MathfGT.CubicBezier(t,p0,p1,p2,p3));
 			
-			step2 += step;	
+			t += step;	
 		}
 		
-		points = e1.ToArray();	
+		points = samples.ToArray();	
 	}
 	#endregion
 	

@@ -97,11 +97,11 @@ public class CrossAdsManager : MonoBehaviour
         }
     }
 
-    IEnumerator GetJson(WWW _url, string _completeGameName)
+    IEnumerator GetJson(WWW _www, string _completeGameName)
     {
         state = JsonState.GettingData;
         float elapsedTime = 0.0f;
-        while (!_url.isDone)
+        while (!_www.isDone)
         {
             elapsedTime += Time.deltaTime;
 
@@ -109,9 +109,9 @@ public class CrossAdsManager : MonoBehaviour
             yield return null;
         }
 
-        if (!_url.isDone || !string.IsNullOrEmpty(_url.error))
+        if (!_www.isDone || !string.IsNullOrEmpty(_www.error))
         {
-            Debug.LogWarning("Load Failed:" + _url.error);
+            Debug.LogWarning("Load Failed:" + _www.error);
 
             state = JsonState.Idle;
 
@@ -119,7 +119,7 @@ public class CrossAdsManager : MonoBehaviour
         }
         state = JsonState.Completed;
 
-        HandleJson(_url.text, _completeGameName);
+        HandleJson(_www.text, _completeGameName);
     }
 
     void HandleJson(string _json, string _completeGameName)
@@ -158,9 +158,9 @@ public class CrossAdsManager : MonoBehaviour
             state = JsonState.GettingData;
 
             float elapsedTime = 0.0f;
-            WWW url = new WWW(_adDictionary[adCurrentData]["Pic"]);
+            WWW www = new WWW(_adDictionary[adCurrentData]["Pic"]);
 
-            while (!url.isDone)
+            while (!www.isDone)
             {
                 elapsedTime += Time.deltaTime;
 
@@ -168,7 +168,7 @@ public class CrossAdsManager : MonoBehaviour
                 yield return null;
             }
 
-            if (!url.isDone || !string.IsNullOrEmpty(url.error))
+            if (!www.isDone || !string.IsNullOrEmpty(www.error))
             {
                 Debug.LogWarning("Load Images Failed");
 
@@ -179,7 +179,7 @@ public class CrossAdsManager : MonoBehaviour
             state = JsonState.Completed;
             GameData gameData = new GameData();
             gameData.Name = _adDictionary[adCurrentData]["Name"];
-            gameData.Image = url.texture;
+            gameData.Image = www.texture;
             gameData.Link = _adDictionary[adCurrentData]["Link"]; 
             if (isAmazonStore)
             {

@@ -113,11 +113,11 @@ public class MainMenuManager : BaseScene
 	
 	void ShowCrossPromotion() {
 		
-		bool crossAdsDebug = false;
+		bool isAmazonStore = false;
 
         // Called from both Start and OpenSecondMenu, so the remote list can be requested more than
         // once per visit.
-        CrossAdsManager.InitJson("http://crossads.example:3000/games.json", DorraLinManager.sGameName, crossAdsDebug);
+        CrossAdsManager.InitJson("http://crossads.example:3000/games.json", DorraLinManager.sGameName, isAmazonStore);
 	}
 	
 	public override void Open()
@@ -286,9 +286,9 @@ public class MainMenuManager : BaseScene
 	
 	public void NavigateNextScene()
 	{
-		DayliRewardStoreManager _dlRef = FindObjectOfType(typeof(DayliRewardStoreManager)) as DayliRewardStoreManager;
+		DayliRewardStoreManager dayliRewardRef = FindObjectOfType(typeof(DayliRewardStoreManager)) as DayliRewardStoreManager;
 		// Navigation is blocked while the daily reward dialog is open.
-		if (_dlRef.IsShowing) return;
+		if (dayliRewardRef.IsShowing) return;
 		
 		
 		// Every store panel is hidden before leaving so none carries over.

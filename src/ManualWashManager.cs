@@ -199,11 +199,11 @@ public class ManualWashManager : BaseScene
 	
 	private void SelectTowelTool()
 	{
-		Color tolwelColor = Color.white;
+		Color towelColor = Color.white;
 		
-		tolwelColor.a = 0.003f;
+		towelColor.a = 0.003f;
 		
-		Painter.Instance.InitializeEraserBrush(tolwelColor, (Texture2D)characterCreated.GTCarDirtyLevel2.texture, ref characterCreated.GTCarDirtyLevel2);
+		Painter.Instance.InitializeEraserBrush(towelColor, (Texture2D)characterCreated.GTCarDirtyLevel2.texture, ref characterCreated.GTCarDirtyLevel2);
 		
 		WaterDropsManager.Instance.HideWaterDrops();
 	}

@@ -17,11 +17,11 @@ public class PlaySoundOnTouch : MonoBehaviour {
 		
 		audioSource.clip= sound[0];
 		
-		CharacterManager refPainter = (CharacterManager)FindObjectOfType(typeof(CharacterManager));
+		CharacterManager characterRef = (CharacterManager)FindObjectOfType(typeof(CharacterManager));
 		if(playCarSound){
 			// When playCarSound is set, the sticker layer of the car replaces any texture set in
 			// the inspector.
-			GUITestTexture = refPainter.GTStickerLayer;
+			GUITestTexture = characterRef.GTStickerLayer;
 		}
 	}
 	
