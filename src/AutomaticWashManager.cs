@@ -63,8 +63,7 @@ public class AutomaticWashManager : BaseScene
 		
 		Painter.Instance.InitializeMultiPincels(AllPainterToolsSet1.Length);
 		
-		GUITexture guiCarTextureRed = carRef.GTCarDirtyLevel1;
-		carRef.GTCarWheels.enabled = carRef.GTCarWheelsDirty.enabled = guiCarTextureRed.enabled = false;
+		carRef.GTCarWheels.enabled = carRef.GTCarWheelsDirty.enabled = carRef.GTCarDirtyLevel1.enabled = false;
 		
 		Painter.Instance.OnGUIPosition = new Vector2(InitialOnGUICarPosX ,Painter.Instance.OnGUIPosition.y);
 		

@@ -19,7 +19,7 @@ public class BouncePosition : MonoBehaviour {
 		}
 		
 		carTransform = ((CharacterManager) FindObjectOfType(typeof(CharacterManager))).transform;
-		initialYPos = carTransform.transform.position.y;
+		initialYPos = carTransform.position.y;
 		
 		stickersInitialPos = new float[paintManagerRef.StickersOverCar.Count];
 		for (int i = 0; i < stickersInitialPos.Length; i++) {

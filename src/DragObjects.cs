@@ -46,9 +46,7 @@ public class DragObjects : MonoBehaviour {
 
 	void Start () {
 		slider = GetComponent<SimpleSlideAnimation> ();
-		var trashObj = GameObject.Find ("ButtonGarbage");
-		if (trashObj != null) 
-			TrashObj = trashObj;
+		TrashObj = GameObject.Find ("ButtonGarbage");
 	}
 
 	/// <summary>

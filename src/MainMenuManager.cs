@@ -158,7 +158,7 @@ public class MainMenuManager : BaseScene
 	
 	IEnumerator ShowGraphic(CrossAdsManager.GameData data)
 	{ 
-		gameLink = (data.Link);
+		gameLink = data.Link;
 		
 		// The popup appears two seconds after the image arrives.
 		yield return new WaitForSeconds(2.0f);
@@ -173,7 +173,7 @@ public class MainMenuManager : BaseScene
 	
 	IEnumerator ShowMessage(CrossAdsManager.GameData data)
 	{ 
-		gameLink = (data.Link);
+		gameLink = data.Link;
 		
 		yield return new WaitForSeconds(2.0f);
 		
@@ -211,8 +211,6 @@ public class MainMenuManager : BaseScene
 		GameObject closeObj = GameObject.Find("closeAd");
 		GameObject maskObj = GameObject.Find("mask1");	
 		
-		Collider col = adObj.transform.collider;
-		
 		maskObj.transform.renderer.enabled = isOn;
 		maskObj.transform.collider.enabled = isOn;
 		
@@ -220,7 +218,7 @@ public class MainMenuManager : BaseScene
 		closeObj.transform.collider.enabled = isOn;
 		
 		adObj.transform.renderer.enabled = isOn;
-		col.enabled = isOn;
+		adObj.transform.collider.enabled = isOn;
 	}
 	
 	
@@ -279,8 +277,6 @@ public class MainMenuManager : BaseScene
 	
 	private void DorraLinWebsite(tk2dUIItem sender)
 	{
-		GameObject obj = sender.gameObject;
-		
 		Application.OpenURL(DorraLinManager.dorraLinYouTube);
 	}
 	

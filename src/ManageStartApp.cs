@@ -100,8 +100,7 @@ public class ManageStartApp : MonoBehaviour {
 				VungleAndroid.displayAdvert();
 			} else {
 				print("Vungle Failed");
-				int index = 2;
-				ManagedLoadNextInterstitialAdProvider(index);
+				ManagedLoadNextInterstitialAdProvider(2);
 			}
 			break;
 		case 2:
@@ -126,8 +125,7 @@ public class ManageStartApp : MonoBehaviour {
 		if (!inmobiFailed) {
 			print("Inmobi onBannerRequestFailedEvent: " + error);
 			inmobiFailed = true;
-			int index = 2;
-			ManagedLoadNextBannerAdProvider(index);
+			ManagedLoadNextBannerAdProvider(2);
 		}
 	}
 	

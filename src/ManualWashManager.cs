@@ -89,7 +89,7 @@ public class ManualWashManager : BaseScene
 		// The index is clamped to 0..AmountCharacters+1 and written back, so later reads see the
 		// clamped value.
 		int characterSelected = (int)Mathf.Clamp(SelectCharacters.SelectedCharacterIndex, 0, AmountCharacters + 1);
-        SelectCharacters.SelectedCharacterIndex = (int)Mathf.Clamp(SelectCharacters.SelectedCharacterIndex, 0, AmountCharacters + 1);
+        SelectCharacters.SelectedCharacterIndex = characterSelected;
 		
 		
 		string wheelsTexName = "wheels_";

@@ -201,13 +201,13 @@ public class PaintCarManager : BaseScene {
 		// draw solo sobre el coche
 		if( selectedPatternId <= 8){
 			// sobre el coche
-			Painter.Instance.InitializeTextureBrush( (Texture2D)patterns[selectedPatternId], false, ref carRef.GTCarBase, (Texture2D)carRef.GTCarBase.texture, true);
+			Painter.Instance.InitializeTextureBrush( patterns[selectedPatternId], false, ref carRef.GTCarBase, (Texture2D)carRef.GTCarBase.texture, true);
 			Painter.PaintOnPatternLayer = true;
 			Painter.PatternLayerTex = carRef.GTCarBasePattern;
 		}else{
 			// sobre el patron
 			Painter.PaintOnPatternLayer = false;
-			Painter.Instance.InitializeTextureBrush( (Texture2D)patterns[selectedPatternId], false, ref carRef.GTCarBasePattern, (Texture2D)carRef.GTCarBasePattern.texture, false);
+			Painter.Instance.InitializeTextureBrush( patterns[selectedPatternId], false, ref carRef.GTCarBasePattern, (Texture2D)carRef.GTCarBasePattern.texture, false);
 		}
 	}
 	
@@ -216,7 +216,7 @@ public class PaintCarManager : BaseScene {
 		Painter.PaintOnPatternLayer = false;
 		
 		// Paint the sticker
-		Painter.Instance.InitializeTextureBrush( (Texture2D)carSpray[selectedStickerId], false, ref carRef.GTCarBasePattern, (Texture2D)carRef.GTCarBasePattern.texture, false);
+		Painter.Instance.InitializeTextureBrush( carSpray[selectedStickerId], false, ref carRef.GTCarBasePattern, (Texture2D)carRef.GTCarBasePattern.texture, false);
 	}
 	
 	
