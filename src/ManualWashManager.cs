@@ -25,13 +25,13 @@ public class ManualWashManager : BaseScene
 	
 	private CharacterManager characterCreated;
 	private ParticleSystem particleToolEffect;
-	private Collider waterToolSize;
+	private Collider waterToolCollider;
 	private bool isToolInDefaultPlace = true;
     private ManageStartApp manageStartApp;
 	
 	private void Start()
 	{
-		waterToolSize = WaterToolObj.GetComponent<Collider>();
+		waterToolCollider = WaterToolObj.GetComponent<Collider>();
 
         if (manageStartApp == null)
         {
