@@ -68,11 +68,6 @@ public abstract class GameTest : IDisposable {
 		}
 	}
 
-	/// <summary>Sets a serialized field, as the inspector does.</summary>
-	protected static void Set(object target, string field, object value) {
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	/// <summary>From the menu through the manual wash into the automatic wash.</summary>
 	protected static void OpenAutomaticWash() {
 		StartGame();

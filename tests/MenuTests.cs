@@ -67,10 +67,10 @@ public class MenuTests : GameTest {
 		}
 		popup.SetActive(false);
 		var example = new GameObject("Example").AddComponent<ExampleManager>();
-		Set(example, "url", url);
-		Set(example, "currentGameName", gameName);
-		Set(example, "isAmazonStore", true);
-		Set(example, "popUpGameObject", popup.transform.Find("Ad").gameObject);
+		Levels.Set(example, "url", url);
+		Levels.Set(example, "currentGameName", gameName);
+		Levels.Set(example, "isAmazonStore", true);
+		Levels.Set(example, "popUpGameObject", popup.transform.Find("Ad").gameObject);
 		return example;
 	}
 
